@@ -73,7 +73,7 @@ public class LimitTimeMgr : Singleton<LimitTimeMgr>
                 }
                 else
                 {
-                    seconds = TimeTools.GetBetweenSec(DateTime.Now, _deadLine);
+                    seconds = TimeTools.GetBetweenSec(_deadLine, DateTime.Now);
                     SetVideoSkinTime(skinName, seconds);
 
                     return false;
@@ -88,13 +88,13 @@ public class LimitTimeMgr : Singleton<LimitTimeMgr>
     {
         DateTime _deadLine = GetVideoSkinDeadline(skinName);
         // Drops the fractional part of the seconds before formatting.
-        return TimeTools.FormatTwoTime((int)TimeTools.GetBetweenSec(DateTime.Now, _deadLine));
+        return TimeTools.FormatTwoTime((int)TimeTools.GetBetweenSec(_deadLine, DateTime.Now));
     }
 
     public float GetTime(string skinName)
     {
         DateTime _deadLine = GetVideoSkinDeadline(skinName);
-        return TimeTools.GetBetweenSec(DateTime.Now, _deadLine);
+        return TimeTools.GetBetweenSec(_deadLine, DateTime.Now);
     }
 
 

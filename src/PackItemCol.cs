@@ -113,7 +113,7 @@ public class PackItemCol : MonoBehaviour
                 else
                 {
                     print("暂未解锁");
-                    welvabex.LyGames.showToast("暂未解锁");
+                    lygame.LyGames.showToast("暂未解锁");
                 }
             }
         }

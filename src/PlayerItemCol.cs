@@ -112,7 +112,7 @@ public class PlayerItemCol : MonoBehaviour
                 else
                 {
                     print("暂未解锁");
-                    welvabex.LyGames.showToast("暂未解锁");
+                    lygame.LyGames.showToast("暂未解锁");
                 }
             }
         }

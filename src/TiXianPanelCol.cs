@@ -27,6 +27,8 @@ public class TiXianPanelCol : MonoBehaviour
         data = Singleton<YLZJ_DataManager>.Instance.data;
         btnTX.onClick.RemoveListener(TXbtnClick);
         btnTX.onClick.AddListener(TXbtnClick);
+        btnTXJL.onClick.RemoveListener(TXJLbtnClick);
+        btnTXJL.onClick.AddListener(TXJLbtnClick);
         txtHBMoney.text = data.allMoney.ToString("f2") + "元";
         txtCanTXMoney.text = data.allMoney.ToString("f2") + "元";
         ChooseTXMoneyBtnClick(0);
@@ -44,6 +46,11 @@ public class TiXianPanelCol : MonoBehaviour
         imgChoose.transform.localPosition = Vector3.zero;
         TXJEBtns.GetChild(index).Find("txtMoney").GetComponent<Text>().text = " <color=#FFFFFFFF>" + moneyS[index].ToString("f1") + "元</color>  ";
         CurrentTXMoney = moneyS[index];
+    }
+    void TXJLbtnClick()
+    {
+        AudioManager.Instance.PlaySound(20, 1);
+        TXJLPanel.SetActive(true);
     }
     void TXbtnClick()
     {

@@ -75,8 +75,9 @@ public class YLZJ_GameLoder : MonoBehaviour
         QualitySettings.vSyncCount = 0;
         Application.targetFrameRate = 120;
         projectID = lygame.LyGames.getPrjectId();
-        _url = "https://switch-service.example/lwgame/get_game_switch?game=" + projectID;
+        _url = Singleton<Const>.Instance.switchUrl + projectID;
         Debug.Log(projectID);
+        InitRank();
         StartCoroutine("GetText");
         
     }

@@ -26,6 +26,8 @@ public class YLZJ_MainPanelCol : MonoSingleton<YLZJ_MainPanelCol>
     {
         btnSet.onClick.AddListener(SetBtnCilck);
         btnSkin.onClick.AddListener(SkinBtnCilck);
+        btnLingHB.onClick.AddListener(() => { AudioManager.Instance.PlaySound(20, 1); RedPacketPanelCol.Instance.ActiveRedPanel(RedTypes.xyRed); });
+        btnTX.onClick.AddListener(() => { AudioManager.Instance.PlaySound(20, 1); TiXianPanelCol.Instance.gameObject.SetActive(true); });
         // The new-player red packet pops up only when packets are enabled, it has not been shown
         // yet and its ad is ready.
         if (Singleton<YLZJ_DataManager>.Instance.data.isOpenRedPacket && !Singleton<YLZJ_DataManager>.Instance.data.isFirstRedPacket && LyAds.isAdReady("hongbao_game"))

@@ -1,5 +1,5 @@
 using DG.Tweening;
-using welvabex;
+using lygame;
 using PathologicalGames;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,0 +1,4 @@
+public enum Ab_Type
+{
+    YiBan, TeShu_1, TeShu_2
+}

@@ -1,0 +1,4 @@
+public enum SkinType
+{
+    car, pack, player
+}

@@ -1,0 +1,4 @@
+public enum Zhou
+{
+    x, y, z
+}
