@@ -32,7 +32,11 @@ namespace UnityEngine
 
         public static void Reset(string persistentDataPath = null)
         {
-            foreach (GameObject go in AllObjects().ToList()) go.destroyed = true;
+            foreach (GameObject go in AllObjects().ToList())
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             roots.Clear(); destroyQueue.Clear(); routines.Clear(); invokes.Clear(); loads.Clear();
             resources.Clear(); pressed.Clear(); keysDown.Clear(); contacts.Clear(); Log.Clear();
             Time.Reset();
