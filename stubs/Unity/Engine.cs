@@ -133,9 +133,11 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1;
         public bool loop, isPlaying;
+        /// <summary>For the host: the clip of the last one-shot played.</summary>
+        public AudioClip lastOneShot;
         public void Play() => isPlaying = clip != null;
         public void Stop() => isPlaying = false;
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1) => lastOneShot = clip;
     }
 
     public class Camera : Behaviour
