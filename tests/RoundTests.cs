@@ -189,4 +189,88 @@ public class RoundTests
         for (int i = 1; i < 6; i++) H.Data.PackSkinList[i] = H.Data.PlayerSkinList[i] = true;
         Assert.False(g.trial.ChackSkin());
     }
+
+    [Fact]
+    public void Fail_RetryReplaysLevel_SkipByAdMovesOn()
+    {
+        Game g = Playing(4);
+        g.gameCol.isRevie = true;
+        g.player.GameFail();
+        Assert.True(g.fail.btnNext.gameObject.activeSelf);
+        g.fail.btnNext.onClick.Invoke();
+        Assert.Equal(5, H.Data.currentLv);
+        Assert.Equal("关卡5", g.hud.txtLv.text);
+        Assert.True(g.gameCol.IsPlaying && !g.fail.gameObject.activeSelf);
+
+        LyAds.adsLoaded = false;
+        g.player.GameFail();
+        Assert.True(g.fail.gameObject.activeSelf);
+        Assert.False(g.fail.btnNext.gameObject.activeSelf);
+        g.fail.btnAgain.onClick.Invoke();
+        Assert.Equal(5, H.Data.currentLv);
+        Assert.True(g.gameCol.IsPlaying && !g.fail.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void Revive_CountsDownTenRealSecondsThenFails()
+    {
+        Game g = Playing();
+        g.player.GameFail();
+        Assert.True(g.revive.gameObject.activeSelf);
+        Assert.Equal("10", g.revive.txtJiShi.text);
+        Time.timeScale = 0;
+        H.Frames(9, 1f);
+        Assert.Equal("1", g.revive.txtJiShi.text);
+        Assert.False(g.fail.gameObject.activeSelf);
+        H.Frames(1, 1f);
+        Assert.True(g.fail.gameObject.activeSelf && !g.revive.gameObject.activeSelf);
+
+        g.fail.btnAgain.onClick.Invoke();
+        g.gameCol.isRevie = false;
+        g.player.GameFail();
+        g.revive.btnNoRevive.onClick.Invoke();
+        Assert.True(g.fail.gameObject.activeSelf && !g.revive.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void RedPacket_PausesOpensByAdPaysFromTableAndHoldsGuards()
+    {
+        Game g = Playing();
+        var guard = g.Guard.GetComponent<YLZJ_EnemyCol>();
+        guard.isFindPlayer = true;
+        guard.speed = guard.zhuiSpeed;
+        g.red.ActiveRedPanel(RedTypes.xjRed, g.hud.gameObject);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(g.red.RedPacketTypes.GetChild(1).gameObject.activeSelf);
+        g.red.btnOpen.onClick.Invoke();
+        Assert.Contains("hongbao_game", LyAds.opened);
+        Assert.True(g.opened.gameObject.activeSelf && !g.red.gameObject.activeSelf);
+        Assert.Equal("3.08元", g.opened.txtMoney.text);
+        Assert.Equal(1, H.Data.redPacket_Index);
+
+        g.opened.btnClose.onClick.Invoke();
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(0f, guard.speed);
+        H.Frames(170);
+        Assert.Equal(0f, guard.speed);
+        H.Frames(20);
+        Assert.Equal(guard.zhuiSpeed, guard.speed);
+    }
+
+    [Theory]
+    [InlineData(5f, 41, "0.01元", 5.01f, true)]
+    [InlineData(18.2f, 0, "0.01元", 18.21f, true)]
+    [InlineData(19.495f, 0, "0.01元", 19.505f, false)]
+    [InlineData(19.6f, 0, "0.00元", 19.6f, false)]
+    public void RedPacket_AmountRules(float money, int index, string shown, float total, bool stillOn)
+    {
+        Game g = Playing();
+        H.Data.allMoney = money;
+        H.Data.redPacket_Index = index;
+        H.Data.isOpenRedPacket = true;
+        g.opened.ActiveOpendRedPanel(RedTypes.xyRed);
+        Assert.Equal(shown, g.opened.txtMoney.text);
+        Assert.Equal(total, H.Data.allMoney, 3);
+        Assert.Equal(stillOn, H.Data.isOpenRedPacket);
+    }
 }
