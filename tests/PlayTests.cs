@@ -22,7 +22,7 @@ public class PlayTests
         Assert.InRange(left, 1, 9);
         Assert.Equal((10 - left) * 2, g.gameCol.CurrentScore);
         Assert.Equal((10 - left) / 10f, g.gameCol.sld, 3);
-        Assert.Equal(1, LyGames.vibrations > 0 ? 1 : 0);
+        Assert.True(LyGames.vibrations > 0);
         Text score = Object.FindObjectOfType<YLZJ_TxtScoreCol>().GetComponent<Text>();
         Assert.Equal("$+2", score.text);
         H.Frames(30);

@@ -81,7 +81,7 @@ namespace UnityEngine
             phase = 1;
             try
             {
-                foreach (MonoBehaviour mb in Behaviours().Where(b => !b.started))
+                foreach (MonoBehaviour mb in Behaviours())
                     if (mb.onEnabled && !mb.started) { mb.started = true; Call(mb, "Start"); }
                 foreach (MonoBehaviour mb in Behaviours())
                     if (mb.onEnabled && mb.started) Call(mb, "Update");
