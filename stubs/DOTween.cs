@@ -8,7 +8,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public enum Ease { OutQuad, Linear, InCirc, InOutExpo }
+    public enum Ease { OutQuad, InCirc, InOutExpo }
     public delegate void TweenCallback();
 
     public class Tween
@@ -24,7 +24,6 @@ namespace DG.Tweening
         {
             switch (ease)
             {
-                case Ease.Linear: return t;
                 case Ease.InCirc: return 1 - MathF.Sqrt(1 - t * t);
                 case Ease.InOutExpo:
                     return t <= 0 ? 0 : t >= 1 ? 1 : t < 0.5f ? MathF.Pow(2, 20 * t - 10) / 2 : (2 - MathF.Pow(2, -20 * t + 10)) / 2;

@@ -72,10 +72,8 @@ namespace UnityEngine
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public static bool HasKey(string key) => values.ContainsKey(key);
         public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static void SetFloat(string key, float value) => values[key] = value;
-        public static void SetInt(string key, int value) => values[key] = value;
         public static void SetString(string key, string value) => values[key] = value;
         public static void DeleteAll() => values.Clear();
     }
