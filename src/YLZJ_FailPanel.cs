@@ -14,8 +14,7 @@ public class YLZJ_FailPanel : MonoBehaviour
     private YLZJ_GameData data;
 
     /// <summary>
-    /// Listeners are added on every enable, so each reopening adds another copy of the same
-    /// handlers.
+    /// Listeners are removed before they are added, so each reopening keeps one copy of each.
     /// </summary>
     private void OnEnable()
     {
@@ -23,8 +22,11 @@ public class YLZJ_FailPanel : MonoBehaviour
         LyAds.openAd(Singleton<Const>.Instance.AdList[1]);
         data = Singleton<YLZJ_DataManager>.Instance.data;
         txtCoin.text =data.coinsCount + "";
+        btnBack.onClick.RemoveListener(BtnBackAgainClick);
         btnBack.onClick.AddListener(BtnBackAgainClick);
+        btnNext.onClick.RemoveListener(BtnNextClick);
         btnNext.onClick.AddListener(BtnNextClick);
+        btnAgain.onClick.RemoveListener(BtnBackAgainClick);
         btnAgain.onClick.AddListener(BtnBackAgainClick);
         // The skip button is only shown when the skip-level ad is ready.
         btnNext.gameObject.SetActive(LyAds.isAdReady(Singleton<Const>.Instance.AdList[4]));

@@ -54,6 +54,8 @@ public class YLZJ_GameCol : MonoSingleton<YLZJ_GameCol>
     public void NextLv()
     {
         LoadLevel();
+        ChangePlayer();
+        player.GetComponent<YLZJ_PlayerCol>().ChangePack();
         // Shown afresh, so the HUD reads the new level.
         MonoSingleton<YLZJ_GamePanelCol>.Instance.gameObject.SetActive(false);
         MonoSingleton<YLZJ_GamePanelCol>.Instance.gameObject.SetActive(true);
@@ -63,6 +65,8 @@ public class YLZJ_GameCol : MonoSingleton<YLZJ_GameCol>
     public void BackMain()
     {
         LoadLevel();
+        ChangePlayer();
+        player.GetComponent<YLZJ_PlayerCol>().ChangePack();
         MonoSingleton<YLZJ_MainPanelCol>.Instance.gameObject.SetActive(true);
         MonoSingleton<YLZJ_GamePanelCol>.Instance.gameObject.SetActive(false);
     }

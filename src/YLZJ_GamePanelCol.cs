@@ -21,9 +21,12 @@ public class YLZJ_GamePanelCol : MonoSingleton<YLZJ_GamePanelCol>
         AudioManager.Instance.PlayMusic(2,true);
         StarNum = 0;
         data = Singleton<YLZJ_DataManager>.Instance.data;
+        btnPause.onClick.RemoveListener(PauseBtnClick);
         btnPause.onClick.AddListener(PauseBtnClick);
+        btnJiaSuVideo.onClick.RemoveListener(BtnJiaSuVideoClick);
         btnJiaSuVideo.onClick.AddListener(BtnJiaSuVideoClick);
         imgSld.fillAmount = 0;
+        btnJiaSuClose.onClick.RemoveListener(BtnJiaSuCloseClick);
         btnJiaSuClose.onClick.AddListener(BtnJiaSuCloseClick);
         // Levels 1 and below show the tutorial tip instead of the boost offer; later levels offer
         // the boost only when its ad is ready.
@@ -31,6 +34,7 @@ public class YLZJ_GamePanelCol : MonoSingleton<YLZJ_GamePanelCol>
         {
             ImgTip.gameObject.SetActive(true);
             imgJiaSu.gameObject.SetActive(false);
+            btnPlay.onClick.RemoveListener(PlayBtnClick);
             btnPlay.onClick.AddListener(PlayBtnClick);
         }
         else

@@ -59,8 +59,7 @@ public class YLZJ_PassPanel : MonoBehaviour
 
         txtCoin.text = $"{data.coinsCount}";
 
-        // Listeners are added on every enable and never removed, so a panel shown N times runs
-        // each handler N times per click.
+        btnBack.onClick.RemoveListener(BtnBackClick);
         btnBack.onClick.AddListener(BtnBackClick);
 
         //三倍领取广告
@@ -68,6 +67,7 @@ public class YLZJ_PassPanel : MonoBehaviour
         {
             btnSanBei.gameObject.SetActive(true);
 
+            btnSanBei.onClick.RemoveListener(BtnSanBeiClick);
             btnSanBei.onClick.AddListener(BtnSanBeiClick);
         }
         else
@@ -76,6 +76,7 @@ public class YLZJ_PassPanel : MonoBehaviour
         }
 
 
+        btnNextLv.onClick.RemoveListener(BtnNextLvClick);
         btnNextLv.onClick.AddListener(BtnNextLvClick);
 
         // Shows the base score only. The tripled amount is credited only after a rewarded ad.

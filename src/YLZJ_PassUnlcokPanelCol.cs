@@ -38,8 +38,10 @@ public class YLZJ_PassUnlcokPanelCol : MonoBehaviour
 
         }
 
+        btnClose.onClick.RemoveListener(BtnCloseClick);
         btnClose.onClick.AddListener(BtnCloseClick);
 
+        btnVideoGet.onClick.RemoveListener(BtnVideoGetClick);
         btnVideoGet.onClick.AddListener(BtnVideoGetClick);
 
         for (int i = 0; i < data.PackSkinList.Count; i++)

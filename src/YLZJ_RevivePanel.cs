@@ -41,9 +41,11 @@ public class YLZJ_RevivePanel : MonoBehaviour
             btnRevive.gameObject.SetActive(false);
         }
 
-        // Listeners stack on every enable, as elsewhere in these panels.
+        btnClose.onClick.RemoveListener(BtnNoReviveClick);
         btnClose.onClick.AddListener(BtnNoReviveClick);
+        btnNoRevive.onClick.RemoveListener(BtnNoReviveClick);
         btnNoRevive.onClick.AddListener(BtnNoReviveClick);
+        btnRevive.onClick.RemoveListener(BtnReviveClick);
         btnRevive.onClick.AddListener(BtnReviveClick);
 
 

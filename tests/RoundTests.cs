@@ -212,6 +212,42 @@ public class RoundTests
     }
 
     [Fact]
+    public void Session_TrialBagWornNextLevel_PanelsRunOnceWhenShownAgain()
+    {
+        Game g = Passed();
+        for (int i = 1; i < 6; i++) H.Data.CarSkinList[i] = true;
+        H.Frames(12, 0.03f);
+        g.trial.btnShiYong.onClick.Invoke();
+        g.pass.btnNextLv.onClick.Invoke();
+        H.Frames(1);
+        Assert.Equal("Skins/Pack/1(Clone)", g.player.packPos.GetChild(0).name);
+        Assert.Equal(1, g.player.packPos.childCount);
+
+        g.gameCol.isRevie = true;
+        g.player.GameFail();
+        g.fail.btnAgain.onClick.Invoke();
+        g.gameCol.isRevie = true;
+        g.player.GameFail();
+        LyAds.opened.Clear();
+        g.fail.btnNext.onClick.Invoke();
+        Assert.Equal(3, H.Data.currentLv);
+        Assert.Single(LyAds.opened);
+
+        for (int i = 0; i < 6; i++) H.Data.PackSkinList[i] = true;
+        H.Data.currentSld = 95;
+        g.Move(0, 1, 60);
+        g.Stop();
+        H.Frames(1);
+        g.player.GameOver();
+        H.Frames(12, 0.03f);
+        g.prize.btnVideoGet.onClick.Invoke();
+        g.prize.gameObject.SetActive(true);
+        int coins = H.Data.coinsCount;
+        g.prize.btnVideoGet.onClick.Invoke();
+        Assert.Equal(coins + 300, H.Data.coinsCount);
+    }
+
+    [Fact]
     public void Revive_CountsDownTenRealSecondsThenFails()
     {
         Game g = Playing();
