@@ -53,9 +53,7 @@ public class YLZJ_GameCol : MonoSingleton<YLZJ_GameCol>
 
     public void NextLv()
     {
-        LoadLevel();
-        ChangePlayer();
-        player.GetComponent<YLZJ_PlayerCol>().ChangePack();
+        Rebuild();
         // Shown afresh, so the HUD reads the new level.
         MonoSingleton<YLZJ_GamePanelCol>.Instance.gameObject.SetActive(false);
         MonoSingleton<YLZJ_GamePanelCol>.Instance.gameObject.SetActive(true);
@@ -64,11 +62,19 @@ public class YLZJ_GameCol : MonoSingleton<YLZJ_GameCol>
 
     public void BackMain()
     {
+        Rebuild();
+        MonoSingleton<YLZJ_MainPanelCol>.Instance.gameObject.SetActive(true);
+        MonoSingleton<YLZJ_GamePanelCol>.Instance.gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// Builds the level again with the saved bag and character on, as a freshly loaded scene does.
+    /// </summary>
+    private void Rebuild()
+    {
         LoadLevel();
         ChangePlayer();
         player.GetComponent<YLZJ_PlayerCol>().ChangePack();
-        MonoSingleton<YLZJ_MainPanelCol>.Instance.gameObject.SetActive(true);
-        MonoSingleton<YLZJ_GamePanelCol>.Instance.gameObject.SetActive(false);
     }
 
     /// <summary>

@@ -12,12 +12,17 @@ public class RoundTests
         return new Game().Start().Play();
     }
 
-    /// <summary>Takes every item, then ends the round as reaching the car does.</summary>
     static Game Passed(int level = 1, int bar = 40, bool redPackets = false)
     {
         Game g = Playing(level);
         YLZJ_GameLoder.isOpenRedPacket = H.Data.isOpenRedPacket = redPackets;
         H.Data.currentSld = bar;
+        return Finish(g);
+    }
+
+    /// <summary>Takes every item, then ends the round as reaching the car does.</summary>
+    static Game Finish(Game g)
+    {
         g.Move(0, 1, 60);
         g.Stop();
         H.Frames(1);
@@ -235,10 +240,7 @@ public class RoundTests
 
         for (int i = 0; i < 6; i++) H.Data.PackSkinList[i] = true;
         H.Data.currentSld = 95;
-        g.Move(0, 1, 60);
-        g.Stop();
-        H.Frames(1);
-        g.player.GameOver();
+        Finish(g);
         H.Frames(12, 0.03f);
         g.prize.btnVideoGet.onClick.Invoke();
         g.prize.gameObject.SetActive(true);
