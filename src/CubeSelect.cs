@@ -7,6 +7,7 @@ public class CubeSelect : MonoBehaviour {
 	GameObject cube;
 
 	void OnEnable(){
+		EasyTouch.On_SimpleTap -= On_SimpleTap;
 		EasyTouch.On_SimpleTap += On_SimpleTap;
 	}
 

@@ -20,8 +20,8 @@ public class FitSafeArea : MonoBehaviour
         //获取安全边距
         var safeArea = lygame.LyGames.getSafeInsets();
         //计算界面偏移
-        _selfRect.offsetMax -= new Vector2(safeArea.left, safeArea.top);
-        _selfRect.offsetMin += new Vector2(safeArea.right, safeArea.bottom);
+        _selfRect.offsetMax -= new Vector2(safeArea.right, safeArea.top);
+        _selfRect.offsetMin += new Vector2(safeArea.left, safeArea.bottom);
     }
 
 }

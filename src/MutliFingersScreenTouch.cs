@@ -5,6 +5,7 @@ public class MutliFingersScreenTouch : MonoBehaviour {
     public GameObject touchGameObject;
 
     void OnEnable() {
+        EasyTouch.On_TouchStart -= On_TouchStartHandler;
         EasyTouch.On_TouchStart += On_TouchStartHandler;
     }
 

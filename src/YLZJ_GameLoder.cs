@@ -220,7 +220,19 @@ public class YLZJ_GameLoder : MonoBehaviour
 
         else //成功获取了数据
         {
-            ResultObj result = JsonConvert.DeserializeObject<ResultObj>(getData.text);
+            ResultObj result;
+            try
+            {
+                result = JsonConvert.DeserializeObject<ResultObj>(getData.text);
+            }
+            catch (Newtonsoft.Json.JsonException e)
+            {
+                // A body that is not the switch JSON counts as a request error: the flags stay as
+                // they were and the scene still loads.
+                Debug.Log(e.Message);
+                StartCoroutine("LoadScene");
+                yield break;
+            }
             Debug.Log(result.data);    //打印show参数
             // Only "1" turns the switch on; "0", null or any other value turns it off.
             if (result.data == "0")

@@ -111,6 +111,7 @@ public class YLZJ_PlayerCol : MonoBehaviour
                 }
                 else if (item.tag == "HB")
                 {
+                    item.GetComponent<Collider>().enabled = false;
                     item.transform.DORotate(new Vector3(Random.Range(0, 360), Random.Range(0, 360), Random.Range(0, 360)), duration);
                     item.transform.DOMove(packPos.position + transform.forward * 0.4f, duration);
                     item.transform.DOScale(Vector3.one * 0.01f, duration).SetEase(Ease.InCirc).OnComplete(() =>

@@ -87,6 +87,9 @@ public class YLZJ_RevivePanel : MonoBehaviour
     void BtnReviveClick()
     {
         AudioManager.Instance.PlaySound(20);
+        // The countdown waits while the ad shows, and goes on from where it was if the ad ends
+        // without a reward.
+        StopCoroutine("JiShi");
 
         lygame.OpenAdResultCallback resultCallback = delegate (bool isSucces)
         {
@@ -109,6 +112,10 @@ public class YLZJ_RevivePanel : MonoBehaviour
 
                 MonoSingleton<YLZJ_GamePanelCol>.Instance.gameObject.SetActive(true);
                 MonoSingleton<YLZJ_GameCol>.Instance.player.GetComponent<YLZJ_PlayerCol>().Revive();
+            }
+            else
+            {
+                StartCoroutine("JiShi");
             }
         };
 

@@ -21,6 +21,7 @@ public class YLZJ_TxtScoreCol : MonoBehaviour
     public void ObjMonve()
     {
         print(transform.position.y);
+        CancelInvoke("YinCang");
         transform.DOLocalMoveY(1f, 0.8f).OnComplete(() =>
         {
             YinCang();

@@ -64,14 +64,17 @@ public class LoaderTests
         Assert.False(H.Data.isOpenRedPacket);
     }
 
-    [Fact]
-    public void Start_FailedRequest_LeavesFlagsAndStillLoads()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void Start_FailedRequestOrUnreadableBody_LeavesFlagsAndStillLoads(bool answers)
     {
         H.Fresh();
         YLZJ_GameLoder.isOpenRedPacket = true;
         H.Data.isOpenRedPacket = true;
-        string url;
-        using (var closed = new SwitchServer("0")) url = closed.Url;
+        using var server = new SwitchServer("0\" not json");
+        string url = server.Url;
+        if (!answers) server.Dispose();
         StartLoader(url);
         RunUntilLoaded();
         Assert.Equal("YLZJGameScence", SceneManager.GetActiveScene().name);

@@ -38,8 +38,8 @@ public class PiecesTests
         Assert.Equal(Quaternion.AngleAxis(60, Vector3.up) * Vector3.forward, spin.transform.forward);
         Assert.Equal(-1f, move.transform.position.x, 3);
         RectTransform rect = fit.GetComponent<RectTransform>();
-        Assert.Equal(new Vector2(-10, -20), rect.offsetMax);
-        Assert.Equal(new Vector2(30, 40), rect.offsetMin);
+        Assert.Equal(new Vector2(-30, -20), rect.offsetMax);
+        Assert.Equal(new Vector2(10, 40), rect.offsetMin);
 
         sound.gameObject.SetActive(false);
         AudioManager.Instance.PlaySound(1);

@@ -50,7 +50,10 @@ public class PlayTests
         g.player.transform.position = new Vector3(0, 0, -27);
         g.Move(0, -1, 20);
         Assert.InRange(Vector3.Distance(g.player.transform.position + new Vector3(0, 10, -8), Camera.main.transform.position), 0, 0.1f);
-        H.Frames(30);
+        Transform hb = g.gameCol.Absorbables.parent.Find("HBs").GetChild(0);
+        H.Frames(14);
+        Assert.True(hb.localScale.x < 0.5f, "the pickup shrinks into the bag, pulled in once");
+        H.Frames(16);
         Assert.True(g.red.gameObject.activeSelf);
         Assert.Equal(RedTypes.xjRed, g.red.redTypes);
         Assert.Equal(0f, Time.timeScale);

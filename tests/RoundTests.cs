@@ -247,6 +247,8 @@ public class RoundTests
         int coins = H.Data.coinsCount;
         g.prize.btnVideoGet.onClick.Invoke();
         Assert.Equal(coins + 300, H.Data.coinsCount);
+        g.pass.btnSanBei.onClick.Invoke();
+        Assert.Single(LyAds.opened, "plus");
     }
 
     [Fact]
@@ -257,7 +259,10 @@ public class RoundTests
         Assert.True(g.revive.gameObject.activeSelf);
         Assert.Equal("10", g.revive.txtJiShi.text);
         Time.timeScale = 0;
-        H.Frames(9, 1f);
+        H.Frames(4, 1f);
+        LyAds.watchToEnd = false;
+        g.revive.btnRevive.onClick.Invoke();
+        H.Frames(5, 1f);
         Assert.Equal("1", g.revive.txtJiShi.text);
         Assert.False(g.fail.gameObject.activeSelf);
         H.Frames(1, 1f);
@@ -266,6 +271,9 @@ public class RoundTests
         g.fail.btnAgain.onClick.Invoke();
         g.gameCol.isRevie = false;
         g.player.GameFail();
+        LyAds.opened.Clear();
+        g.revive.btnRevive.onClick.Invoke();
+        Assert.Single(LyAds.opened);
         g.revive.btnNoRevive.onClick.Invoke();
         Assert.True(g.fail.gameObject.activeSelf && !g.revive.gameObject.activeSelf);
     }

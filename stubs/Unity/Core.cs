@@ -169,6 +169,8 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) =>
             UnityHost.invokes.Add((this, methodName, Time.time + time));
 
+        public void CancelInvoke(string methodName) => UnityHost.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
+
         public static void print(object message) => Debug.Log(message);
     }
 
