@@ -63,27 +63,27 @@ public class OpendRedPacketPanelCol : MonoBehaviour
         _panel = panel;
         this.gameObject.SetActive(true);
         float a = data.allMoney;
-        float b = 0;
+        float addMoney = 0;
         AudioManager.Instance.PlaySound(33, 1);
         if (a<18)
         {
             if (data.redPacket_Index < money.Length)
             {
-                b = money[data.redPacket_Index];
+                addMoney = money[data.redPacket_Index];
                 data.redPacket_Index++;
             }
             else
             {
-                b = 0.01f;
+                addMoney = 0.01f;
             }
             
         }
         else if (a>= 18 && a < 19.5)
         {
-            b = 0.01f;
+            addMoney = 0.01f;
         }
-        txtMoney.text = b.ToString("f2") + "元";
-        data.allMoney += b;
+        txtMoney.text = addMoney.ToString("f2") + "元";
+        data.allMoney += addMoney;
         if (data.allMoney >= 19.5)
         {
             data.isOpenRedPacket = false;

@@ -42,9 +42,9 @@ public class YLZJ_CarPanelCol : MonoBehaviour
             Destroy(item.gameObject);
         }
         Instantiate(Singleton<YLZJ_ResManager>.Instance.LoadCarSkin(data.carID), CarPos).transform.localScale = Vector3.one;
-        foreach (Transform item1 in CarGrids)
+        foreach (Transform item in CarGrids)
         {
-            item1.GetComponent<CarItemCol>().UpdataItem();
+            item.GetComponent<CarItemCol>().UpdataItem();
         }
         UpdateCarInfo();
 
@@ -61,9 +61,9 @@ public class YLZJ_CarPanelCol : MonoBehaviour
         }
         Instantiate(Singleton<YLZJ_ResManager>.Instance.LoadCarSkin(data.carID), CarPos);
 
-        foreach (Transform item1 in CarGrids)
+        foreach (Transform item in CarGrids)
         {
-            item1.GetComponent<CarItemCol>().UpdataItem();
+            item.GetComponent<CarItemCol>().UpdataItem();
         }
 
         Destroy(MonoSingleton<YLZJ_GameCol>.Instance.Car);

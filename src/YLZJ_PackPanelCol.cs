@@ -36,9 +36,9 @@ public class YLZJ_PackPanelCol : MonoBehaviour
             Destroy(item.gameObject);
         }
         Instantiate(Singleton<YLZJ_ResManager>.Instance.LoadPackSkin(data.packID), PackPos);
-        foreach (Transform item1 in PackGrids)
+        foreach (Transform item in PackGrids)
         {
-            item1.GetComponent<PackItemCol>().UpdataItem();
+            item.GetComponent<PackItemCol>().UpdataItem();
         }
 
         UpdatePackInfo();
@@ -55,9 +55,9 @@ public class YLZJ_PackPanelCol : MonoBehaviour
             Destroy(item.gameObject);
         }
         Instantiate(Singleton<YLZJ_ResManager>.Instance.LoadPackSkin(data.packID), PackPos);
-        foreach (Transform item1 in PackGrids)
+        foreach (Transform item in PackGrids)
         {
-            item1.GetComponent<PackItemCol>().UpdataItem();
+            item.GetComponent<PackItemCol>().UpdataItem();
         }
 
         // The player model is refreshed so the equipped pack also changes in the game scene, not

@@ -116,7 +116,7 @@ public class YLZJ_PassPanel : MonoBehaviour
     /// </summary>
     IEnumerator AddSld()
     {
-        int temp = data.currentSld;
+        int shownSld = data.currentSld;
         data.currentSld += 12;
         if (data.currentSld >= 100)
         {
@@ -127,14 +127,14 @@ public class YLZJ_PassPanel : MonoBehaviour
         Singleton<YLZJ_DataManager>.Instance.SaveByJson();
         for (int i = 0; i < 12; i++)
         {
-            temp += 1;
-            if (temp >= 100)
+            shownSld += 1;
+            if (shownSld >= 100)
             {
-                temp = 100;
+                shownSld = 100;
 
             }
-            txtSld.text = $"{temp}%";
-            imgSld.fillAmount = temp / 100f;
+            txtSld.text = $"{shownSld}%";
+            imgSld.fillAmount = shownSld / 100f;
             yield return new WaitForSecondsRealtime(0.03f);
         }
         // A full bar opens the prize panel. Otherwise, on even levels, the trial-skin panel opens
@@ -160,12 +160,12 @@ public class YLZJ_PassPanel : MonoBehaviour
     /// </summary>
     IEnumerator JianSld()
     {
-        int temp = 100;
+        int shownSld = 100;
         for (int i = 0; i < 100; i++)
         {
-            temp -= 1;
-            txtSld.text = $"{temp}%";
-            imgSld.fillAmount = temp / 100f;
+            shownSld -= 1;
+            txtSld.text = $"{shownSld}%";
+            imgSld.fillAmount = shownSld / 100f;
             yield return new WaitForEndOfFrame();
         }
     }

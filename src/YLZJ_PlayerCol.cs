@@ -25,7 +25,7 @@ public class YLZJ_PlayerCol : MonoBehaviour
     /// <summary>
     /// Camera offset from the player: 10 up and 8 behind, looking at a point 2 above the player.
     /// </summary>
-    Vector3 v3 = new Vector3(0, 10, -8);
+    Vector3 cameraOffset = new Vector3(0, 10, -8);
     /// <summary>
     /// Seconds each pull-in tween takes; also the delay before the item is destroyed and scored
     /// items are re-checked.
@@ -48,7 +48,7 @@ public class YLZJ_PlayerCol : MonoBehaviour
     {
         _etcJoystick.tmSpeed = 4f;
         Camera.main.transform.LookAt(transform.position + Vector3.up * 2);
-        Camera.main.transform.position = transform.position + v3;
+        Camera.main.transform.position = transform.position + cameraOffset;
     }
     private void Update()
     {
@@ -91,11 +91,11 @@ public class YLZJ_PlayerCol : MonoBehaviour
 
                     // Score is added as soon as the item is caught, not when its tween finishes.
                     MonoSingleton<YLZJ_GameCol>.Instance.CurrentScore += item.GetComponent<YLZJ_AbsorbableCol>().Score;
-                    Vector3 viewportPosition = Camera.main.WorldToScreenPoint(item.transform.position + new Vector3(0, .5f, 0));
+                    Vector3 screenPosition = Camera.main.WorldToScreenPoint(item.transform.position + new Vector3(0, .5f, 0));
                     // Converts the item's screen point into the UI camera's world space so the
                     // floating score appears over the item; if the conversion fails the text stays
                     // where the pool spawned it.
-                    if (RectTransformUtility.ScreenPointToWorldPointInRectangle(text.GetComponent<RectTransform>(), viewportPosition, MonoSingleton<YLZJ_GameCol>.Instance.UICamera, out Vector3 worldPosition))
+                    if (RectTransformUtility.ScreenPointToWorldPointInRectangle(text.GetComponent<RectTransform>(), screenPosition, MonoSingleton<YLZJ_GameCol>.Instance.UICamera, out Vector3 worldPosition))
                     {
                         text.transform.position = worldPosition;
                     }
@@ -129,7 +129,7 @@ public class YLZJ_PlayerCol : MonoBehaviour
         }
         // Lerp factor 0.7 per frame: the camera covers 70% of the remaining gap each frame, so 1
         // unit of lag becomes 0.3 and then 0.09.
-        Vector3 newPos = transform.position + v3;
+        Vector3 newPos = transform.position + cameraOffset;
         Camera.main.transform.position = Vector3.Lerp(Camera.main.transform.position, newPos, 0.7f);
         Camera.main.transform.LookAt(transform.position + Vector3.up * 2);
     }
