@@ -62,10 +62,9 @@ public class OpendRedPacketPanelCol : MonoBehaviour
     {
         _panel = panel;
         this.gameObject.SetActive(true);
-        float a = data.allMoney;
         float addMoney = 0;
         AudioManager.Instance.PlaySound(33, 1);
-        if (a<18)
+        if (data.allMoney<18)
         {
             if (data.redPacket_Index < money.Length)
             {
@@ -78,7 +77,7 @@ public class OpendRedPacketPanelCol : MonoBehaviour
             }
             
         }
-        else if (a>= 18 && a < 19.5)
+        else if (data.allMoney>= 18 && data.allMoney < 19.5)
         {
             addMoney = 0.01f;
         }

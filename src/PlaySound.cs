@@ -14,6 +14,6 @@ public class PlaySound : MonoBehaviour
 
     private void OnDisable()
     {
-        gameObject.transform.gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 }

@@ -53,7 +53,7 @@ public class YLZJ_PlayerPanelCol : MonoBehaviour
             Destroy(item.gameObject) ;
         }
 
-        var itemPlayer = Instantiate(Singleton<YLZJ_ResManager>.Instance.LoadPlayerSkin(data.playerID), PlayerSkinPos);
+        Instantiate(Singleton<YLZJ_ResManager>.Instance.LoadPlayerSkin(data.playerID), PlayerSkinPos);
 
         foreach (Transform item in PlayerSkinGrids)
         {
@@ -78,7 +78,7 @@ public class YLZJ_PlayerPanelCol : MonoBehaviour
             Destroy(item.gameObject);
         }
 
-        var itemPlayer = Instantiate(Singleton<YLZJ_ResManager>.Instance.LoadPlayerSkin(data.playerID), PlayerSkinPos);
+        Instantiate(Singleton<YLZJ_ResManager>.Instance.LoadPlayerSkin(data.playerID), PlayerSkinPos);
 
         foreach (Transform item in PlayerSkinGrids)
         {
