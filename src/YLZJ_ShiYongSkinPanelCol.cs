@@ -8,8 +8,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// Offers the first still-locked skin that has a live limit time, checking cars, then packs, then
-/// players, and grants it for one hour after a rewarded ad.
+/// Offers the first still-locked skin that is not on a running trial, checking cars, then packs,
+/// then players, and grants it for one hour after a rewarded ad.
 /// </summary>
 public class YLZJ_ShiYongSkinPanelCol : MonoBehaviour
 {
